@@ -31,7 +31,7 @@ while (!quit && (line = Console.ReadLine()) != null)
             default: Console.WriteLine("not a command (or no such object): " + line); break;
         }
     }
-    catch (Exception e) when (e is FormatException || e is System.Reflection.TargetInvocationException)
+    catch (Exception e)
     {
         Console.WriteLine($"{line}: {e.InnerException?.Message ?? e.Message}");
     }

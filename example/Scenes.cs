@@ -15,7 +15,7 @@ public static class Scenes
         foreach (string sound in sounds) Resources.Add("Sounds/" + sound, new AudioClip { name = "Sounds/" + sound });
         foreach (string effect in effects) Resources.Add("ParticleSystems/" + effect, new GameObject(effect));
         foreach (string ball in new[] { "BallBlack", "BallWhite" })
-            Resources.Add("Prefabs/" + ball, Body(ball, "ballmonster", new Vector3(), 0.5f).AddComponent<BallBlack>().gameObject);
+            Resources.Add("Prefabs/" + ball, Body(ball, "Untagged", new Vector3(), 0.5f).AddComponent<BallBlack>().gameObject);
         Localization.language = "English";
         Application.levels[0] = Menu;
         Application.levels[1] = Level;

@@ -41,6 +41,13 @@ public class GameTests
     static int Shots(string ball) => Count(ball + "(Clone)") + Count("PSExplosionBallBlack(Clone)");
     static void Put(string name, float x, float z) => Find(name).transform.position = new Vector3(x, 0, z);
 
+    static float WalkedIn10Steps(string monster)
+    {
+        Vector3 start = Find(monster).transform.position;
+        Steps(10);
+        return (Find(monster).transform.position - start).magnitude;
+    }
+
     [Fact]
     public void FirstStartStoresSoundOnAndKeepsStoredMusic()
     {
@@ -226,15 +233,13 @@ public class GameTests
     public void DinosaurRoamsAndShootsThePlayerOnlyInRange()
     {
         Load(1);
-        Transform dinosaur = Find("Dinosaur1").transform;
-        Vector3 start = dinosaur.position;
-        Steps(10);
-        Assert.InRange((dinosaur.position - start).magnitude, 0.85f, 1.01f);
+        Assert.InRange(WalkedIn10Steps("Dinosaur1"), 0.85f, 1.01f);
         Assert.True(Get<Animation>("Dinosaur1").IsPlaying("run"));
 
+        Transform dinosaur = Find("Dinosaur1").transform;
         Put("Player", dinosaur.position.x + 15, dinosaur.position.z);
         Engine.Step();
-        start = dinosaur.position;
+        Vector3 start = dinosaur.position;
         Assert.True(dinosaur.forward.x > 0.99f);
         Assert.False(Get<Animation>("Dinosaur1").IsPlaying("run"));
         Steps(95);
@@ -275,10 +280,8 @@ public class GameTests
     public void WolfIsFasterHasMoreHPAndShootsBallWhite()
     {
         Load(1);
+        Assert.InRange(WalkedIn10Steps("Wolf1"), 2.6f, 3.01f);
         Transform wolf = Find("Wolf1").transform;
-        Vector3 start = wolf.position;
-        Steps(10);
-        Assert.InRange((wolf.position - start).magnitude, 2.6f, 3.01f);
 
         Put("Player", wolf.position.x - 15, wolf.position.z);
         Scenes.Fire(wolf.gameObject);
