@@ -3,14 +3,17 @@ using UnityEngine;
 public class Boxbomb : MonoBehaviour
 {
 	private GameObject psExplosionBomb;
+	private bool exploded;
 	
 	void Start(){
 		psExplosionBomb = (GameObject)Resources.Load("ParticleSystems/PSExplosionBoxBomb");
 	}
 	
 	void OnCollisionEnter(Collision coll){
-		// Touching terrain never sets the box off; any other collision explodes it.
-		if(coll.gameObject.tag!="terrain"){
+		// Touching terrain never sets the box off; any other collision explodes it, once, though
+		// the box stays until the end of the step.
+		if(coll.gameObject.tag!="terrain"&&!exploded){
+			exploded=true;
 			// Everything within 10 units is pushed directly away from the box centre with an
 			// impulse of 50.
 			float radius=10.0f;

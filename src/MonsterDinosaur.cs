@@ -89,6 +89,9 @@ public class MonsterDinosaur : MonoBehaviour
 	}
 	
 	public void monsterLoseHP(float hplose){
+		// A dying monster stays until the end of the step, so a later hit in that step is ignored.
+		if(current_hp<=0)
+			return;
 		// Each hit costs 50 × rate, so at level 1 and rate 1 the monster dies on the second hit.
 		current_hp-=fixHPlose*hplose;
 		if(current_hp<=0){

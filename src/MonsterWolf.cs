@@ -88,6 +88,9 @@ public class MonsterWolf : MonoBehaviour
 	}
 	
 	public void monsterLoseHP(float hplose){
+		// A dying wolf stays until the end of the step, so a later hit in that step is ignored.
+		if(current_hp<=0)
+			return;
 		// Each hit costs 50 × rate, so at level 1 and rate 1 the wolf dies on the fourth hit.
 		current_hp-=fixhplose*hplose;
 		if(current_hp<=0){

@@ -70,7 +70,7 @@ namespace UnityEngine
 
         public static void LoadLevel(int index)
         {
-            foreach (GameObject go in Engine.objects.ToArray()) Object.Destroy(go);
+            foreach (GameObject go in Engine.objects.ToArray()) go.Remove();
             Engine.timers.Clear();
             loadedLevel = index;
             levels[index]();
@@ -111,19 +111,17 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Destroy(obj, 0);
 
-        public static void Destroy(Object obj, float t)
+        /// <summary>As in the engine, the object goes only at the end of the step, even with no delay.</summary>
+        public static void Destroy(Object obj, float t) => Engine.timers.Add(new Engine.Timer { at = Time.clock + t, destroy = obj });
+
+        internal void Remove()
         {
-            if (t > 0)
-            {
-                Engine.timers.Add(new Engine.Timer { at = Time.clock + t, destroy = obj });
-                return;
-            }
-            obj.destroyed = true;
-            if (obj is GameObject go)
+            destroyed = true;
+            if (this is GameObject go)
             {
                 Engine.objects.Remove(go);
                 foreach (Component c in go.GetComponents<Component>()) c.destroyed = true;
-                foreach (Transform child in go.transform.children.ToArray()) Destroy(child.gameObject);
+                foreach (Transform child in go.transform.children.ToArray()) child.gameObject.Remove();
             }
         }
     }
@@ -329,7 +327,7 @@ namespace UnityEngine
         internal static T[] Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToArray();
 
         /// <summary>One fixed step: Start of new scripts, then, unless time stands still, FixedUpdate,
-        /// movement, collisions, due Invokes and delayed Destroys.</summary>
+        /// movement and collisions, then due Invokes and Destroys.</summary>
         public static void Step()
         {
             MonoBehaviour[] fresh;
@@ -340,21 +338,23 @@ namespace UnityEngine
                     if (script) script.Call("Start");
                 }
             Time.unscaledClock += Time.fixedDeltaTime;
-            if (Time.timeScale == 0) return;
-            Time.clock += Time.fixedDeltaTime;
-            foreach (MonoBehaviour script in Active<MonoBehaviour>())
-                if (script) script.Call("FixedUpdate");
-            foreach (Rigidbody body in Active<Rigidbody>())
+            if (Time.timeScale != 0)
             {
-                body.transform.position += body.velocity * Time.fixedDeltaTime;
-                body.velocity *= Math.Max(0, 1 - body.drag * Time.fixedDeltaTime);
+                Time.clock += Time.fixedDeltaTime;
+                foreach (MonoBehaviour script in Active<MonoBehaviour>())
+                    if (script) script.Call("FixedUpdate");
+                foreach (Rigidbody body in Active<Rigidbody>())
+                {
+                    body.transform.position += body.velocity * Time.fixedDeltaTime;
+                    body.velocity *= Math.Max(0, 1 - body.drag * Time.fixedDeltaTime);
+                }
+                Collide();
             }
-            Collide();
             foreach (Timer timer in timers.Where(t => t.at <= Time.clock + 1e-6).ToArray())
             {
                 if (timer.repeat > 0 && timer.owner) timer.at += timer.repeat;
                 else timers.Remove(timer);
-                if (timer.destroy != null) Object.Destroy(timer.destroy);
+                if (timer.destroy != null) timer.destroy.Remove();
                 else if (timer.owner) timer.owner.Call(timer.method);
             }
         }

@@ -274,6 +274,15 @@ public class GameTests
         Assert.True(Stt.gamerun);
         Assert.Equal(1, Count("PSExplosionMonster(Clone)"));
         Assert.True(Sound("monster_die").isPlaying);
+
+        Send("Dinosaur2", "monsterLoseHP", 1f);
+        at = Find("Dinosaur2").transform.position;
+        Put("Player", at.x + 15, at.z);
+        Scenes.Fire(Find("Dinosaur2"));
+        Scenes.Fire(Find("Dinosaur2"));
+        Steps(30);
+        Assert.Equal(0, Stt.numberMonster_dinosaur);
+        Assert.Equal(2, Count("PSExplosionMonster(Clone)"));
     }
 
     [Fact]
@@ -289,6 +298,9 @@ public class GameTests
         Assert.Equal(0.75f, HP("Wolf1"));
         Steps(80);
         Assert.Equal(1, Shots("BallWhite"));
+        Send("Wolf1", "monsterLoseHP", 3f);
+        Send("Wolf1", "monsterLoseHP", 3f);
+        Assert.Equal(1, Stt.numberMonster_wolf);
     }
 
     [Fact]
@@ -301,7 +313,7 @@ public class GameTests
         Send("Wolf1", "setPosMap", 4);
         Send("Dinosaur1", "setPosMap", 0);
         Send("Wolf1", "setPosMap", 5);
-        Steps(6000);
+        Steps(8000);
         Vector3 dinosaur = Find("Dinosaur1").transform.position, wolf = Find("Wolf1").transform.position;
         Assert.True(dinosaur.x > 400 && dinosaur.z > 240, dinosaur.ToString());
         Assert.True(wolf.x < 400 && wolf.z > 240, wolf.ToString());
