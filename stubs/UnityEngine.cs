@@ -335,14 +335,13 @@ namespace UnityEngine
                 foreach (MonoBehaviour script in fresh)
                 {
                     script.started = true;
-                    if (script) script.Call("Start");
+                    script.Call("Start");
                 }
             Time.unscaledClock += Time.fixedDeltaTime;
             if (Time.timeScale != 0)
             {
                 Time.clock += Time.fixedDeltaTime;
-                foreach (MonoBehaviour script in Active<MonoBehaviour>())
-                    if (script) script.Call("FixedUpdate");
+                foreach (MonoBehaviour script in Active<MonoBehaviour>()) script.Call("FixedUpdate");
                 foreach (Rigidbody body in Active<Rigidbody>())
                 {
                     body.transform.position += body.velocity * Time.fixedDeltaTime;
@@ -384,9 +383,7 @@ namespace UnityEngine
             }
         }
 
-        static void Hit(Collider self, Collider other, Vector3 point)
-        {
-            if (self) self.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = other.gameObject, contacts = new[] { new ContactPoint { point = point } } }, SendMessageOptions.DontRequireReceiver);
-        }
+        static void Hit(Collider self, Collider other, Vector3 point) =>
+            self.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = other.gameObject, contacts = new[] { new ContactPoint { point = point } } }, SendMessageOptions.DontRequireReceiver);
     }
 }
