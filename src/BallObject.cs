@@ -8,7 +8,7 @@ public class BallObject : MonoBehaviour
 	void Start ()
 	{
 		psfirebum = (GameObject)Resources.Load("ParticleSystems/PSBallFire");
-		soundmanager = (SoundManager)GameObject.Find("SoundManager").GetComponent<SoundManager>();
+		soundmanager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
 	}
 	
 	/// <summary>

@@ -36,7 +36,7 @@ public class Boxbomb : MonoBehaviour
 						// go to the object tagged Player instead.
 						GameObject playerobj=GameObject.FindGameObjectWithTag("Player");
 						playerobj.GetComponent<Rigidbody>().AddForce((col.transform.position-transform.position).normalized*50.0f,ForceMode.Impulse);
-						MyPlayerControl myplayer=(MyPlayerControl)playerobj.GetComponent<MyPlayerControl>();
+						MyPlayerControl myplayer=playerobj.GetComponent<MyPlayerControl>();
 						// The player loses twice the base rate from a box blast.
 						myplayer.TruHP(Stt.rateHPPlayerLose*2.0f);
 					}

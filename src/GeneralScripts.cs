@@ -9,7 +9,7 @@ public class GeneralScripts : MonoBehaviour
 	
 	void Start ()
 	{
-		nguicontrol=(NGUIControl)GameObject.Find("NGUIControl").GetComponent<NGUIControl>();
+		nguicontrol=GameObject.Find("NGUIControl").GetComponent<NGUIControl>();
 		Stt.numberMonster_dinosaur=GameObject.FindGameObjectsWithTag("monster_gozila").Length;
 		Stt.numberMonster_wolf=GameObject.FindGameObjectsWithTag("monster_wolf").Length;
 		Stt.gamerun=true;

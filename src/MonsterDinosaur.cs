@@ -30,11 +30,11 @@ public class MonsterDinosaur : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		generalscripts=(GeneralScripts)GameObject.Find("GeneralScripts").GetComponent<GeneralScripts>();
+		generalscripts=GameObject.Find("GeneralScripts").GetComponent<GeneralScripts>();
 		psExposionMonster=(GameObject)Resources.Load("ParticleSystems/PSExplosionMonster");
 		ballBlack=(GameObject)Resources.Load("Prefabs/BallBlack");
 		player=GameObject.FindGameObjectWithTag("Player");
-		soundmanager=(SoundManager)GameObject.Find("SoundManager").GetComponent<SoundManager>();
+		soundmanager=GameObject.Find("SoundManager").GetComponent<SoundManager>();
 		hpbar=GetComponentInChildren<EnergyBar>();
 		hpBarOpption=GetComponentInChildren<EnergyBarRenderer>();
 		myanimation=GetComponentInChildren<Animation>();

@@ -14,8 +14,8 @@ public class MyPlayerControl : MonoBehaviour
 	
 	void Start ()
 	{
-		soundmanager=(SoundManager)GameObject.Find("SoundManager").GetComponent<SoundManager>();
-		nguicontrol=(NGUIControl)GameObject.Find("NGUIControl").GetComponent<NGUIControl>();
+		soundmanager=GameObject.Find("SoundManager").GetComponent<SoundManager>();
+		nguicontrol=GameObject.Find("NGUIControl").GetComponent<NGUIControl>();
 		current_hp=maxhp;
 	}
 	

@@ -44,26 +44,26 @@ public class SoundManager : MonoBehaviour {
 	
 	public void play_sbuttonclick(){
 		// AudioSource clamps volume to 0 to 1, so a stored value above 1 plays at full volume.
-		s_buttonclick.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		s_buttonclick.volume=CSDL.getIPlayPref(CSDL.sound);
 		s_buttonclick.Play();
 	}
 	public void play_s_player_attack(){
-		s_player_attack.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		s_player_attack.volume=CSDL.getIPlayPref(CSDL.sound);
 		s_player_attack.Play();
 	}
 	public void play_s_player_jump(){
-		s_player_jump.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		s_player_jump.volume=CSDL.getIPlayPref(CSDL.sound);
 		s_player_jump.Play();
 	}
 	public void play_s_player_daming(){
-		s_player_daming.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		s_player_daming.volume=CSDL.getIPlayPref(CSDL.sound);
 		s_player_daming.Play();
 	}
 	//play on Update
 	public void play_s_player_insertmana(){
 		// Called every frame, so the clip only restarts once it has finished instead of restarting
 		// each frame.
-		s_player_insertmana.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		s_player_insertmana.volume=CSDL.getIPlayPref(CSDL.sound);
 		if(s_player_insertmana!=null){//play one sounds
 			if(!s_player_insertmana.isPlaying)
 				s_player_insertmana.Play();
@@ -72,43 +72,43 @@ public class SoundManager : MonoBehaviour {
 	}
 	
 	public void play_splayer_tuyetchieu1(){
-		s_player_tuyetchieu1.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		s_player_tuyetchieu1.volume=CSDL.getIPlayPref(CSDL.sound);
 		s_player_tuyetchieu1.Play();
 	}
 	
 	public void play_splayer_tuyetchieu2(){
-		s_player_tuyetchieu2.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		s_player_tuyetchieu2.volume=CSDL.getIPlayPref(CSDL.sound);
 		s_player_tuyetchieu2.Play();
 	}
 	
 	public void play_splayer_losehp(){
-		splayer_losehp.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		splayer_losehp.volume=CSDL.getIPlayPref(CSDL.sound);
 		splayer_losehp.Play();
 	}
 	
 	public void play_syoulose(){
-		sgameover.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		sgameover.volume=CSDL.getIPlayPref(CSDL.sound);
 		sgameover.Play();
 	}
 	
 	public void play_soppdie(){
-		sopps_die.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		sopps_die.volume=CSDL.getIPlayPref(CSDL.sound);
 		sopps_die.Play();
 	}
 	
 	public void play_sballcollider(){
-		sball_collider.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		sball_collider.volume=CSDL.getIPlayPref(CSDL.sound);
 		sball_collider.Play();
 	}
 	
 	public void play_sballoppscollider(){
-		sballopps_collider.volume=(float)CSDL.getIPlayPref(CSDL.sound);
+		sballopps_collider.volume=CSDL.getIPlayPref(CSDL.sound);
 		sballopps_collider.Play();
 	}
 	
 	public void play_mMusicnen(){
 		// Music reads the separate music preference, not the sound one.
-		m_gameplay.volume=(float)CSDL.getIPlayPref(CSDL.music);
+		m_gameplay.volume=CSDL.getIPlayPref(CSDL.music);
 		m_gameplay.Play();
 	}
 	
