@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class BallBlack : MonoBehaviour
@@ -18,10 +17,10 @@ public class BallBlack : MonoBehaviour
         {
             // Push of 500 scaled by Stt.rateSpeedMonsterAttack toward where the player is at
             // spawn; the ball does not home afterwards.
-            base.GetComponent<Rigidbody>().AddForceAtPosition((this.player.transform.position - base.transform.position).normalized * 500f * Stt.rateSpeedMonsterAttack, this.player.transform.position);
+            GetComponent<Rigidbody>().AddForceAtPosition((this.player.transform.position - transform.position).normalized * 500f * Stt.rateSpeedMonsterAttack, this.player.transform.position);
         }
         // Removes a ball that never hits anything after five seconds.
-        UnityEngine.Object.Destroy(base.gameObject, 5f);
+        Destroy(gameObject, 5f);
     }
 
     private void FixedUpdate()
@@ -34,9 +33,9 @@ public class BallBlack : MonoBehaviour
         // removes it.
         if (coll.gameObject.tag != "terrain")
         {
-            UnityEngine.Object.Instantiate(this.psExplosionBallBlack, base.transform.position, Quaternion.identity);
+            Instantiate(this.psExplosionBallBlack, transform.position, Quaternion.identity);
             this.soundmanager.play_sballoppscollider();
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 }

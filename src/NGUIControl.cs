@@ -36,22 +36,15 @@ public class NGUIControl : MonoBehaviour
         this.panelInformationMonsterNumber.SetActive(true);
         this.lblnumber_dinosaur.text = Stt.numberMonster_dinosaur + string.Empty;
         this.lblnumber_wolf.text = Stt.numberMonster_wolf + string.Empty;
-        TweenPosition component = this.panelInformationMonsterNumber.GetComponent<TweenPosition>();
-        component.PlayForward();
+        this.panelInformationMonsterNumber.GetComponent<TweenPosition>().PlayForward();
         // Invoke runs on scaled time, so a pause within these three seconds delays the hide until
         // play resumes.
-        base.Invoke("hidepanelInformationMonsterNumber", 3f);
+        Invoke("hidepanelInformationMonsterNumber", 3f);
     }
 
     public void changeLevel()
     {
-        this.lblnumber_levelname.text = string.Concat(new object[]
-        {
-            "Sesion ",
-            Stt.levelnumber,
-            "-",
-            Stt.levelchild_number
-        });
+        this.lblnumber_levelname.text = "Sesion " + Stt.levelnumber + "-" + Stt.levelchild_number;
     }
 
     public void button_pause()
@@ -165,21 +158,18 @@ public class NGUIControl : MonoBehaviour
         // Disables input while the result panel slides in.
         this.easyJoyStick.enable = false;
         this.panel_gameover.SetActive(true);
-        TweenPosition component = this.panel_gameover.GetComponent<TweenPosition>();
-        component.PlayForward();
+        this.panel_gameover.GetComponent<TweenPosition>().PlayForward();
     }
 
     public void showwin()
     {
         this.easyJoyStick.enable = false;
         this.panel_wingame.SetActive(true);
-        TweenPosition component = this.panel_wingame.GetComponent<TweenPosition>();
-        component.PlayForward();
+        this.panel_wingame.GetComponent<TweenPosition>().PlayForward();
     }
 
     private void hidepanelInformationMonsterNumber()
     {
-        TweenPosition component = this.panelInformationMonsterNumber.GetComponent<TweenPosition>();
-        component.PlayReverse();
+        this.panelInformationMonsterNumber.GetComponent<TweenPosition>().PlayReverse();
     }
 }
