@@ -17,7 +17,7 @@ public class MonsterWolf : MonoBehaviour
 	private EnergyBarRenderer hpBarOpption;
 	
 	private GameObject psExposionMonster;
-	private GameObject ballBlack;
+	private GameObject ballWhite;
 	private GameObject player;
 	private Animation myanimation;
 	
@@ -32,7 +32,7 @@ public class MonsterWolf : MonoBehaviour
 	{
 		generalscripts=GameObject.Find("GeneralScripts").GetComponent<GeneralScripts>();
 		psExposionMonster=(GameObject)Resources.Load("ParticleSystems/PSExplosionMonster");
-		ballBlack=(GameObject)Resources.Load("Prefabs/BallWhite");
+		ballWhite=(GameObject)Resources.Load("Prefabs/BallWhite");
 		player=GameObject.FindGameObjectWithTag("Player");
 		soundmanager=GameObject.Find("SoundManager").GetComponent<SoundManager>();
 		hpbar=GetComponentInChildren<EnergyBar>();
@@ -117,7 +117,7 @@ public class MonsterWolf : MonoBehaviour
 	}
 	
 	void invokeShootBallBlack(){
-		Instantiate(ballBlack,transform.position,Quaternion.identity);
+		Instantiate(ballWhite,transform.position,Quaternion.identity);
 	}
 	
 	/// <summary>
