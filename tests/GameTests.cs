@@ -7,7 +7,7 @@ using Xunit;
 // The engine stand-in and Stt keep static state.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of shared/JOBS.md, played on the example host's scenes.</summary>
+/// <summary>The game played through the example host's scenes.</summary>
 public class GameTests
 {
     public GameTests()
