@@ -39,7 +39,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
         public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 
@@ -47,8 +46,6 @@ namespace UnityEngine
     {
         internal static double clock, unscaledClock;
         public static float timeScale = 1, fixedDeltaTime = 0.02f;
-        public static float time => (float)clock;
-        public static float unscaledTime => (float)unscaledClock;
     }
 
     public static class PlayerPrefs
@@ -249,12 +246,12 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1, drag;
+        public float drag;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += Change(torque, mode);
-        Vector3 Change(Vector3 force, ForceMode mode) => force * ((mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime) / mass);
+        Vector3 Change(Vector3 force, ForceMode mode) => force * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
     }
 
     /// <summary>A sphere around its object's position.</summary>
@@ -296,8 +293,6 @@ namespace UnityEngine
             playing = true;
             playedAt = Time.unscaledClock;
         }
-
-        public void Stop() => playing = false;
     }
 
     public class Animation : Component
